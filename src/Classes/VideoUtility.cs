@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using dslrBooth.Localization.Classes;
+using Helpers;
+using Helpers.Classes;
 using log4net;
 
 namespace dslrBooth.Core.Classes

@@ -9,6 +9,8 @@ namespace dslrBooth.Core.Survey
         LongAnswer,
         MultipleChoice,
         Email,
-        Phone
+        Phone,
+        MultipleOptions,
+        Rating
     }
 }

@@ -1,10 +1,9 @@
 using dslrBooth.Core.Classes;
+using Helpers.Classes;
 using Newtonsoft.Json;
 
 namespace dslrBooth.Core.Survey
 {
-    public enum QuestionType { ShortAnswer, LongAnswer, MultipleChoice, MultipleOptions, Rating }
-
     public class AnswerItem
     {
         public string Title { get; set; }

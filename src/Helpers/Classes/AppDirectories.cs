@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+
+namespace Helpers.Classes
+{
+    /// <summary>
+    /// The application's folders. The install folder is the one the application runs from; the
+    /// others live under the user's local application data and are created when first asked for.
+    /// </summary>
+    public static class AppDirectories
+    {
+        private static readonly string DataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "PhotoBooth");
+
+        public static string InstallFolder => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+
+        /// <summary>
+        /// Images and other resources shipped with the application.
+        /// </summary>
+        public static string Contents => Path.Combine(InstallFolder, "Contents");
+
+        public static string Temp => Ensure(Path.Combine(DataFolder, "Temp"));
+
+        public static string Cache => Ensure(Path.Combine(DataFolder, "Cache"));
+
+        public static string Videos => Ensure(Path.Combine(DataFolder, "Videos"));
+
+        public static string Animated => Ensure(Path.Combine(DataFolder, "Animated"));
+
+        public static string Boomerang => Ensure(Path.Combine(DataFolder, "Boomerang"));
+
+        private static string Ensure(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+}
