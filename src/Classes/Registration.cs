@@ -9,12 +9,11 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
-using dslrBooth.Helpers.Classes;
+using Helpers.Classes;
 using dslrBooth.Localization.Classes;
 using log4net;
 using System.IO;
 using System.IO.Compression;
-using dslrBooth.Helpers.Converters;
 using Meziantou.Framework.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -156,7 +155,7 @@ namespace dslrBooth.Core.Classes
                     // writes this cache must build the same name, or the file is never found.
                     var bytes = System.Text.Encoding.UTF8.GetBytes(email.ToLowerInvariant());
                     var hash = System.BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", "").ToLowerInvariant();
-                    var path = System.IO.Path.Combine(dslrBooth.Helpers.Classes.AppDirectories.Cache, "registered_devices_" + hash + ".json");
+                    var path = System.IO.Path.Combine(AppDirectories.Cache, "registered_devices_" + hash + ".json");
                     if (System.IO.File.Exists(path))
                     {
                         System.IO.File.Delete(path);
@@ -735,7 +734,7 @@ namespace dslrBooth.Core.Classes
             // The file gets everything except the trailing 250 characters. Neither half decodes
             // without the other, so the credential store and the file must both be present.
             var writtenCacheFileContents = compressedEncodedDataString.Substring(0, compressedEncodedDataString.Length - _commentLength);
-            File.WriteAllText(dslrBooth.Helpers.Classes.AppDirectories.SubscriptionCache, writtenCacheFileContents, Encoding.UTF8);
+            File.WriteAllText(AppDirectories.SubscriptionCache, writtenCacheFileContents, Encoding.UTF8);
 
         }
 
@@ -743,13 +742,13 @@ namespace dslrBooth.Core.Classes
         {
             try
             {
-                if (!File.Exists(dslrBooth.Helpers.Classes.AppDirectories.SubscriptionCache))
+                if (!File.Exists(AppDirectories.SubscriptionCache))
                 {
                     Log.Info("Cache not found");
                     return false;
                 }
 
-                var writtenCacheFileContents = File.ReadAllText(dslrBooth.Helpers.Classes.AppDirectories.SubscriptionCache, Encoding.UTF8);
+                var writtenCacheFileContents = File.ReadAllText(AppDirectories.SubscriptionCache, Encoding.UTF8);
                 var credentialManagerCacheComment = fotoShareCredentials.Comment;
                 // The file part must come first and the comment part second, which reverses the
                 // split made in UpdateLastValidateSubscriptionCache. Swapping them, or a comment

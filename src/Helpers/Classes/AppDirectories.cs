@@ -18,6 +18,17 @@ namespace Helpers.Classes
         /// </summary>
         public static string Contents => Path.Combine(InstallFolder, "Contents");
 
+        /// <summary>
+        /// The application's own data folder: settings, the device id and the subscription cache.
+        /// </summary>
+        public static string Data => Ensure(DataFolder);
+
+        /// <summary>
+        /// The file holding the first part of the last subscription check (the rest is kept in the
+        /// credential store's comment).
+        /// </summary>
+        public static string SubscriptionCache => Path.Combine(Data, "subscription.cache");
+
         public static string Temp => Ensure(Path.Combine(DataFolder, "Temp"));
 
         public static string Cache => Ensure(Path.Combine(DataFolder, "Cache"));
