@@ -286,6 +286,8 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
     /// </summary>
     public virtual FrameworkElement Control { get; set; }
 
+    public virtual FrameworkElement EditControl { get; set; }
+
     /// <summary>
     /// Element Parameter
     /// </summary>

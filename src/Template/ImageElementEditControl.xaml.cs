@@ -21,8 +21,8 @@ namespace dslrBooth.Core.Template
 
         public ImageElementEditControl()
         {
-            this.InitializeComponent();
             ChooseImageCommand = new RelayCommand(ChooseImage);
+            this.InitializeComponent();
         }
 
         private void StrokeColorPickerButton_IsEyeDropperActivatedChanged(object sender, EventArgs<bool> e)

@@ -7,7 +7,6 @@ using Helpers.Classes.EventPreferences;
 using MonitoredUndo;
 using System.Linq.Expressions;
 using System.Windows.Media;
-using static Helpers.UtilityMethods;
 using dslrBooth.Localization.Classes;
 
 namespace dslrBooth.Core.Template
@@ -23,7 +22,6 @@ namespace dslrBooth.Core.Template
         private FrameworkElement _control;
         private FrameworkElement _editControl;
 
-        private bool _isEyeDropperActivated;
         private bool _isFillVisible;
         private bool _isStrokeColorVisible;
         private bool _isStrokeWidthVisible;
@@ -83,16 +81,6 @@ namespace dslrBooth.Core.Template
                 Params["Color"] = ColorStrings.ConverToHex(value);
                 NotifyPropertyChanged("Color");
                 InvalidatePreviewIfIsIndesign();
-            }
-        }
-
-        public bool IsEyeDropperActivated
-        {
-            get { return _isEyeDropperActivated; }
-            set
-            {
-                _isEyeDropperActivated = value;
-                NotifyPropertyChanged("IsEyeDropperActivated");
             }
         }
 

@@ -2,11 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using ColorPicker;
 using dslrBooth.Core.Classes;
-using dslrBooth.Core.Classes.Extensions;
 using dslrBooth.Localization.Classes;
 using CommunityToolkit.Mvvm.Messaging;
 using Helpers.Classes;
-using Helpers.Classes.Messages;
 
 namespace dslrBooth.Core.Template;
 

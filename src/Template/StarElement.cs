@@ -7,10 +7,8 @@ using System.Windows;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.Messaging;
 using dslrBooth.Core.Classes;
-using dslrBooth.Core.Classes.Extensions;
 using dslrBooth.Localization.Classes;
 using Helpers.Classes.EventPreferences;
-using Helpers.Classes.Messages;
 using Color = System.Windows.Media.Color;
 using PathGeometry = System.Windows.Media.PathGeometry;
 
@@ -46,7 +44,7 @@ public class StarElement : RectangleElement
         get => GetInt(nameof(Thickness));
         set
         {
-            SaveUndoData<RectangleElement>(x => x.Thickness, value);
+            SaveUndoData(x => x.Thickness, value);
             Params[nameof(Thickness)] = value.ToString(CultureInfo.InvariantCulture);
             NotifyPropertyChanged(nameof(Thickness));
             NotifyPropertyChanged(nameof(ThicknessTransformed));
@@ -66,7 +64,7 @@ public class StarElement : RectangleElement
         get => Params[nameof(KeepAspect)] == "True";
         set
         {
-            SaveUndoData<RectangleElement>(x => x.KeepAspect, value);
+            SaveUndoData(x => x.KeepAspect, value);
             KeepExternalAspectRatio = value;
             // Aspect is taken from the current size, so Height 150 and Width 200 give 0.75.
             if (KeepExternalAspectRatio) Aspect = 1.0 * Height / Width;

@@ -11,8 +11,8 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml;
 using dslrBooth.Core.Classes;
-using dslrBooth.Helpers;
-using dslrBooth.Helpers.Classes;
+using Helpers;
+using Helpers.Classes;
 using MonitoredUndo;
 #endregion
 
@@ -359,6 +359,9 @@ namespace dslrBooth.Core.Template
 
         private void Elements_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // Added elements belong to this template: they keep inside its size and record undo.
+            foreach (IElement element in e.NewItems ?? Array.Empty<IElement>())
+                element.Parent = this;
             if (IsUndoServiceRequired)
             {
                 DefaultChangeFactory.Current.OnCollectionChanged(this, "Elements", Elements, e);

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Media.Imaging;
-using dslrBooth.Helpers.Classes;
+using Helpers.Classes;
 using dslrBooth.Localization.Classes;
 
 namespace dslrBooth.Core.Template {

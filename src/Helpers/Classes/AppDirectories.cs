@@ -28,6 +28,16 @@ namespace Helpers.Classes
 
         public static string Boomerang => Ensure(Path.Combine(DataFolder, "Boomerang"));
 
+        /// <summary>
+        /// Print layouts of the events, one folder per event id.
+        /// </summary>
+        public static string Templates => Ensure(Path.Combine(DataFolder, "Templates"));
+
+        /// <summary>
+        /// The user's own (version 7) print layouts.
+        /// </summary>
+        public static string TemplatesV7 => Ensure(Path.Combine(Templates, "v7"));
+
         private static string Ensure(string folder)
         {
             Directory.CreateDirectory(folder);

@@ -1,0 +1,12 @@
+namespace Helpers.Enums
+{
+    /// <summary>
+    /// The booth's screen layouts, one folder kind each.
+    /// </summary>
+    public enum BoothAssetTypeEnum
+    {
+        PreferencesScreenEventable,
+        PreferencesScreenGreeting,
+        PreferencesScreenMail
+    }
+}
