@@ -28,7 +28,7 @@ namespace dslrBooth.Core.Classes
         public bool SharingShowLabels { get; set; } = true;
 
         /// <summary>
-        /// Where the sharing buttons stand: 0 left, 1 bottom, 2 right.
+        /// Where the sharing buttons stand: 0 right, 1 bottom, 2 top.
         /// </summary>
         public int SharingButtonLocation { get; set; }
 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Xml;
 using dslrBooth.Core.Template;
 using Helpers.Classes;
@@ -373,7 +372,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                 // elem.Save has already written the short file name into the XML. Only the
                 // in-memory path is switched back to a full path inside templateFolder, so the
                 // editor can keep loading the image.
-                if (elem.NodeName == "Image")
+                if (elem.NodeName == "Image" || elem.NodeName == "BackgroundImage")
                 {
                     var imgElem = elem as ImageElement;
                     if (imgElem != null)
@@ -1548,7 +1547,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                 "UnlockButton",
                 "UserDataElement"
             };
-            foreach (var lbtLayer in themeTemplate.Layers.OrderBy(l => l.OrderIndex))
+            foreach (var lbtLayer in themeTemplate.Layers.OrderBy(l => int.Parse(l.OrderIndex, CultureInfo.InvariantCulture)))
             {
                 string nodeName = string.Empty;
                 bool isButtonSupported = true;

@@ -43,7 +43,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             }
         }
 
-        public string FontFamily
+        public override string FontFamily
         {
             get
             {
@@ -68,7 +68,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             }
         }
 
-        public string FontSize
+        public override string FontSize
         {
             get
             {
@@ -113,7 +113,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             set => FontSize = value.ToString(CultureInfo.InvariantCulture);
         }
 
-        public string FontStyle
+        public override string FontStyle
         {
             get
             {

@@ -38,6 +38,16 @@ namespace Helpers.Classes
         /// </summary>
         public static string TemplatesV7 => Ensure(Path.Combine(Templates, "v7"));
 
+        /// <summary>
+        /// Screen layouts of the events, one folder per event id and screen kind.
+        /// </summary>
+        public static string ScreenTemplates => Ensure(Path.Combine(DataFolder, "ScreenTemplates"));
+
+        /// <summary>
+        /// The user's own (version 7) screen layouts, one folder per screen kind.
+        /// </summary>
+        public static string ScreenTemplatesV7 => Ensure(Path.Combine(ScreenTemplates, "v7"));
+
         private static string Ensure(string folder)
         {
             Directory.CreateDirectory(folder);

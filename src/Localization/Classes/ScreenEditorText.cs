@@ -18,5 +18,10 @@ namespace dslrBooth.Localization.Classes
         public string ScreenEditorLabel_Start_360_Slow_mo_Session_Button { get; set; } = "Start 360/Slow-mo Session Button";
         public string ScreenEditorLabel_Start_GIF_Session_Button { get; set; } = "Start GIF Session Button";
         public string ScreenEditorLabel_Start_Photo_Session_Button { get; set; } = "Start Photo Session Button";
+        public string ScreenEditorLabel_Start_Video_Session_Button { get; set; } = "Start Video Session Button";
+        public string ScreenEditorLabel_Browse_button { get; set; } = "Browse";
+        public string ScreenEditorLabel_Unlock_button { get; set; } = "Unlock";
+        public string ScreenEditorLabel_Guest_QR_code { get; set; } = "Guest QR code";
+        public string ScreenEditorLabel_Scan_to_pay { get; set; } = "Scan to pay";
     }
 }
