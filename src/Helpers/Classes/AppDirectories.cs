@@ -39,6 +39,26 @@ namespace Helpers.Classes
 
         public static string Boomerang => Ensure(Path.Combine(DataFolder, "Boomerang"));
 
+        /// <summary>
+        /// Print layouts of the events, one folder per event id.
+        /// </summary>
+        public static string Templates => Ensure(Path.Combine(DataFolder, "Templates"));
+
+        /// <summary>
+        /// The user's own (version 7) print layouts.
+        /// </summary>
+        public static string TemplatesV7 => Ensure(Path.Combine(Templates, "v7"));
+
+        /// <summary>
+        /// Screen layouts of the events, one folder per event id and screen kind.
+        /// </summary>
+        public static string ScreenTemplates => Ensure(Path.Combine(DataFolder, "ScreenTemplates"));
+
+        /// <summary>
+        /// The user's own (version 7) screen layouts, one folder per screen kind.
+        /// </summary>
+        public static string ScreenTemplatesV7 => Ensure(Path.Combine(ScreenTemplates, "v7"));
+
         private static string Ensure(string folder)
         {
             Directory.CreateDirectory(folder);
