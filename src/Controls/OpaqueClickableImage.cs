@@ -11,9 +11,12 @@ namespace dslrBooth.Core.Controls
     /// </summary>
     public class OpaqueClickableImage : Image
     {
+        /// <summary>
+        /// Hit test for a point given in the coordinates of the image's parent.
+        /// </summary>
         public HitTestResult HitTest(PointHitTestParameters hitTestParameters)
         {
-            return HitTestCore(hitTestParameters);
+            return HitTestCore(new PointHitTestParameters(((UIElement)VisualParent).TranslatePoint(hitTestParameters.HitPoint, this)));
         }
 
         protected override HitTestResult HitTestCore(PointHitTestParameters hitTestParameters)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -36,11 +37,11 @@ namespace Helpers
                         File.Delete(file);
                     return true;
                 }
-                catch (IOException) when (attempt < retryCount)
+                catch (Exception e) when ((e is IOException || e is UnauthorizedAccessException) && attempt < retryCount)
                 {
                     Thread.Sleep(retryDelayMilliseconds);
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
                     return false;
                 }

@@ -1,6 +1,6 @@
 // Stands in for the ColorPickerControls library (not on the package registry): only the members
-// the edit panels use. The button is a toggle: switching it on or off turns the eye-dropper of
-// the picker it carries on or off and raises IsEyeDropperActivatedChanged with the new state.
+// the edit panels use. The button is a toggle: switching it on or off raises
+// IsEyeDropperActivatedChanged with the new state.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,8 +22,8 @@ namespace ColorPicker
 namespace ColorPickerControls.Pickers
 {
     /// <summary>
-    /// The colour picker a ColorPickerButton carries; the app sets the colour the eye-dropper
-    /// picks on it.
+    /// The colour picker a ColorPickerButton carries; the edit panels hand it to the element
+    /// while the eye-dropper is on.
     /// </summary>
     public class ColorPickerStandard : Control
     {

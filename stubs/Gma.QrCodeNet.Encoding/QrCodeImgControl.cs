@@ -1,5 +1,5 @@
 // Stands in for the QrCode.Net library (assembly Gma.QrCodeNet.Encoding, not on the package
-// registry): only the QR image control the print layout uses. The QRCoder package encodes Text;
+// registry): only the QR image control the designers' views use. The QRCoder package encodes Text;
 // the control shows the modules as a black-on-white bitmap, one pixel per module, scaled up
 // without smoothing.
 using System.Windows;

@@ -127,6 +127,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         public void UpdateIconPreview()
         {
             var preview = Preview;
+            var isPreviewUpdatedWithLastEdits = IsPreviewUpdatedWithLastEdits;
             Preview = null;
             _isRenderingIconPreview = true;
             try
@@ -138,6 +139,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             {
                 _isRenderingIconPreview = false;
                 Preview = preview;
+                IsPreviewUpdatedWithLastEdits = isPreviewUpdatedWithLastEdits;
             }
         }
 

@@ -47,7 +47,7 @@ namespace Helpers.Classes
         /// <summary>
         /// The user's own (version 7) print layouts.
         /// </summary>
-        public static string TemplatesV7 => Ensure(Path.Combine(Templates, "v7"));
+        public static string TemplatesV7 => Ensure(Path.Combine(DataFolder, "TemplatesV7"));
 
         /// <summary>
         /// Screen layouts of the events, one folder per event id and screen kind.
@@ -57,7 +57,7 @@ namespace Helpers.Classes
         /// <summary>
         /// The user's own (version 7) screen layouts, one folder per screen kind.
         /// </summary>
-        public static string ScreenTemplatesV7 => Ensure(Path.Combine(ScreenTemplates, "v7"));
+        public static string ScreenTemplatesV7 => Ensure(Path.Combine(DataFolder, "ScreenTemplatesV7"));
 
         private static string Ensure(string folder)
         {
