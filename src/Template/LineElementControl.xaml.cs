@@ -6,7 +6,7 @@ namespace dslrBooth.Core.Template
     public partial class LineElementControl
     {
         /// <summary>
-        /// Its XAML declares no child content.
+        /// Draws the line as a rectangle filled with the element's Color.
         /// </summary>
         public LineElementControl()
         {

@@ -40,8 +40,14 @@ namespace dslrBooth.Core.Template
         {
             get
             {
-                // There is no edit panel; the setter stores a value but the getter ignores it.
-                return null;
+                // Built once in design mode; outside it, only an assigned panel is returned.
+                if (IsIndesign && _editControl == null)
+                {
+                    _editControl = new QrCodeElementEditControl();
+                    _editControl.DataContext = this;
+                }
+
+                return _editControl;
             }
             set
             {

@@ -5,7 +5,7 @@ namespace dslrBooth.Core.Template
     public partial class QrCodeElementEditControl : UserControl
     {
         /// <summary>
-        /// Builds the QR edit panel; its markup is an empty grid.
+        /// Builds the QR edit panel, where the user enters the element's Url.
         /// </summary>
         public QrCodeElementEditControl()
         {

@@ -12,7 +12,7 @@ namespace dslrBooth.Core.Template
         #region Constructors
 
         /// <summary>
-        /// Display panel for a rectangle element; its markup is an empty grid.
+        /// Display panel for a rectangle element: its fill, stroke colour and stroke width.
         /// </summary>
         public RectangleElementControl()
         {
