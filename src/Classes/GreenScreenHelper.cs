@@ -128,7 +128,9 @@ namespace dslrBooth.Core.Classes {
             if(IsDisposed) {
                 return false;
             }
-            return SetForeground(new Bitmap(file), angle);
+            using(var bitmap = new Bitmap(file)) {
+                return SetForeground(bitmap, angle);
+            }
         }
 
         private bool LoadBackground() {
@@ -160,6 +162,11 @@ namespace dslrBooth.Core.Classes {
                 } else {
                     dHeight = (int)(dWidth * dbl_AspectRatio);
                 }
+                // A near-square landscape image is still too tall after that; its height is capped.
+                if(dHeight > MaxHeight) {
+                    dHeight = MaxHeight;
+                    dWidth = (int)(dHeight / dbl_AspectRatio);
+                }
 
                 int dFixedWidth = dWidth;
                 int dFixedHeight = dHeight;
@@ -187,6 +194,7 @@ namespace dslrBooth.Core.Classes {
                     }
                 }
                 try {
+                    bitmapForeground?.Dispose();
                     bitmapForeground = resizedFgBitmap;
                     ForeGroundLoadRequest = true;
                     ForeGroundIsLoaded = true;
@@ -219,6 +227,10 @@ namespace dslrBooth.Core.Classes {
                     } else {
                         dHeight = (int)(dWidth * dbl_AspectRatio);
                     }
+                    if(dHeight > MaxHeight) {
+                        dHeight = MaxHeight;
+                        dWidth = (int)(dHeight / dbl_AspectRatio);
+                    }
 
                     int dFixedWidth = dWidth;
                     int dFixedHeight = dHeight;
@@ -248,6 +260,7 @@ namespace dslrBooth.Core.Classes {
                     }
                     // Converted to premultiplied BGRA before becoming a System.Drawing bitmap for
                     // upload.
+                    bitmapForeground?.Dispose();
                     bitmapForeground = resizedFGBitmap.ConvertToFormat(PixelFormats.Pbgra32).GetBitmap();
                     ForeGroundLoadRequest = true;
                     ForeGroundIsLoaded = true;
@@ -360,7 +373,8 @@ namespace dslrBooth.Core.Classes {
                 Shader.Bind(shader);
 
                 // The foreground texture is uploaded only when a new foreground was set; repeated
-                // calls with new settings reuse the texture already bound to unit 0.
+                // calls with new settings reuse it, bound again to unit 0 because the render
+                // texture above took that unit.
                 if(ForeGroundLoadRequest) {
                     if(texture_foreground > 0) {
                         GL.DeleteTextures(1, ref texture_foreground);
@@ -368,6 +382,8 @@ namespace dslrBooth.Core.Classes {
                     texture_foreground = LoadTexture(bitmapForeground);
                     BindTexture(ref texture_foreground, TextureUnit.Texture0, "inputImageTextureForeground");
                     ForeGroundLoadRequest = false;
+                } else {
+                    BindTexture(ref texture_foreground, TextureUnit.Texture0, "inputImageTextureForeground");
                 }
                 GL.Ext.FramebufferTexture2D(FramebufferTarget.FramebufferExt, FramebufferAttachment.ColorAttachment0Ext, TextureTarget.Texture2D, texture, 0);
 
@@ -376,9 +392,9 @@ namespace dslrBooth.Core.Classes {
                 GL.Enable(EnableCap.Texture2D);
                 GL.Enable(EnableCap.Blend);
                 GL.Hint(HintTarget.PerspectiveCorrectionHint, HintMode.Nicest);
-                // Standard alpha blending, so the shader's alpha decides how much of each pixel
-                // survives.
-                GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
+                // The shader's colour and alpha are written unchanged, so the read-back is straight
+                // ARGB rather than premultiplied with its alpha squared.
+                GL.BlendFunc(BlendingFactorSrc.One, BlendingFactorDest.Zero);
 
                 // draw
                 GL.PushAttrib(AttribMask.ViewportBit);
@@ -408,6 +424,7 @@ namespace dslrBooth.Core.Classes {
                 GL.Ext.DeleteFramebuffer(FboHandle);
                 var ret = screenshot.ToBitmapSource();
                 ret.Freeze();
+                screenshot.Dispose();
                 return ret;
             }
         }
@@ -626,7 +643,8 @@ namespace dslrBooth.Core.Classes {
             // Expects the version string to start "major.minor", e.g. "4.6.0 ..." gives 4.6.
             var versionParts = OpenGLVersionString.Split('.');
             var majorVersion = Int32.Parse(versionParts[0]);
-            var minorVersion = Int32.Parse(versionParts[1]);
+            // Only the digits of the minor part count, as in "3.1 Mesa 21.0".
+            var minorVersion = Int32.Parse(new string(versionParts[1].TakeWhile(Char.IsDigit).ToArray()));
             if (new Version(majorVersion, minorVersion) < new Version(2, 0)) return false;
 
             return true;

@@ -87,7 +87,7 @@ namespace dslrBooth.Core.Classes
                     {
                         signUpToFotoShareResult.IsSuccess = false;
 
-                        var errorMessage = result.error as string;
+                        var errorMessage = (string)result.error;
                         // The server error messages must match exactly to be swapped for localized
                         // text. Any other message is shown as it arrives.
                         if (errorMessage == "User already exists, please login instead.")

@@ -538,7 +538,8 @@ namespace dslrBooth.Core.Classes
 
                 startIndex = commaLocation + 1;
                 commaLocation = IndexOfNextCommaNotEnclosedInParenthesis(startIndex, audioStream);
-                audioBitRateString = audioStream.Substring(startIndex, commaLocation - startIndex).Trim();
+                // A line that ends after the sample format, as Matroska's do, has no bit rate.
+                audioBitRateString = startIndex > audioStream.Length ? string.Empty : audioStream.Substring(startIndex, commaLocation - startIndex).Trim();
             }
 
             /*
@@ -701,8 +702,8 @@ namespace dslrBooth.Core.Classes
         /// <param name="resultFile">Output file name</param>
         public static void EncodeVideoForConcatenate(string videoFile, VideoInfo desiredVideoInfo, VideoInfo actualVideoInfo, string resultFile)
         {
-            // When the target has no audio rate, 44100 Hz is used for the silent track. The
-            // real-audio branch below uses the target rate without this fallback.
+            // When the target has no audio rate, 44100 Hz is used for the silent track or for
+            // the resampled audio.
             int audioSampleRate = (desiredVideoInfo.AudioSampleRateInHz > 0) ? desiredVideoInfo.AudioSampleRateInHz : 44100; //48000 or 44100 works fine
 
             string addSilentAudioStreamParameter = string.Empty;
@@ -712,7 +713,7 @@ namespace dslrBooth.Core.Classes
             {
                 // Existing audio is resampled to the target rate and forced to stereo AAC, so it
                 // matches the main clip for a stream-copy join.
-                audioCodecParameters = string.Format("-ar {0} -ac 2 -c:a:0 aac -strict -2 -b:a:0 256k", desiredVideoInfo.AudioSampleRateInHz);
+                audioCodecParameters = string.Format("-ar {0} -ac 2 -c:a:0 aac -strict -2 -b:a:0 256k", audioSampleRate);
             }
             else
             {
@@ -864,14 +865,13 @@ namespace dslrBooth.Core.Classes
             var secondPartParameters = string.Empty;
             if (videoInfo.HasAudioStream)
             {
-                // The audio output path is not quoted, so it must not contain spaces.
-                secondPartParameters = string.Format("-ar {0} -ac 2 -c:a:0 aac -strict -2 -b:a:0 256k {1}", videoInfo.AudioSampleRateInHz, outputAudioFile);
+                secondPartParameters = string.Format("-ar {0} -ac 2 -c:a:0 aac -strict -2 -b:a:0 256k \"{1}\"", videoInfo.AudioSampleRateInHz, outputAudioFile);
             }
             var fps = videoInfo.FramesPerSecond.ToString(CultureInfo.InvariantCulture); //Doesn't work with videoInfo.FramesPerSecond.ToString()
             // Frames are written as five-digit numbered JPEGs, such as 00001.jpg, so up to 99999
             // frames sort correctly. The fps and scale values re-time and resize the frames to the
             // given info.
-            var splitVideoParameters = string.Format("-i \"{0}\" -qmin 1 -qscale:v 1 -threads {1} -vf \"fps={2},scale={3}:{4}\" {5}\\%05d.jpg {6} -loglevel error", videoFile, System.Environment.ProcessorCount, fps, videoInfo.FrameWidth, videoInfo.FrameHeight, resultFolder, secondPartParameters); //We have to resize the video and keep proportional size because DisplayAspectRatio setting didn't work
+            var splitVideoParameters = string.Format("-i \"{0}\" -qmin 1 -qscale:v 1 -threads {1} -vf \"fps={2},scale={3}:{4}\" \"{5}\\%05d.jpg\" {6} -loglevel error", videoFile, System.Environment.ProcessorCount, fps, videoInfo.FrameWidth, videoInfo.FrameHeight, resultFolder, secondPartParameters); //We have to resize the video and keep proportional size because DisplayAspectRatio setting didn't work
             
             //Video size
             ProcessExecutor pe = new ProcessExecutor(Path.Combine(AppDirectories.InstallFolder, "ffmpeg.exe"), splitVideoParameters);
@@ -908,10 +908,12 @@ namespace dslrBooth.Core.Classes
                 System.Drawing.Rectangle rect;
                 // The play badge is fitted at 600x400 and centred on a transparent 640x480 canvas,
                 // so it lines up with the thumbnail canvas below.
-                var overlay = WpfImageUtility.ResizeBitmapAndCenterOnTransparentBackground(new System.Drawing.Bitmap(Path.Combine(AppDirectories.Contents, "overlay-play-control.png")), 640, 480, 600, 400, out rect);
+                // Every bitmap is disposed on leaving, which releases the temp frame and the badge file.
+                using var overlayFile = new System.Drawing.Bitmap(Path.Combine(AppDirectories.Contents, "overlay-play-control.png"));
+                using var overlay = WpfImageUtility.ResizeBitmapAndCenterOnTransparentBackground(overlayFile, 640, 480, 600, 400, out rect);
 
                 //resize and crop result image
-                System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(firstThumbFile);
+                using System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(firstThumbFile);
 
                 var originalWidth = bmp.Width;
                 var originalHeight = bmp.Height;
@@ -924,9 +926,9 @@ namespace dslrBooth.Core.Classes
                 var minRatio = Math.Min(horizontalRatio, verticalRatio);
                 var newWidth = (int)(originalWidth * minRatio);
                 var newHeight = (int)(originalHeight * minRatio);
-                var resizedAndCenteredImage = WpfImageUtility.ResizeBitmapAndCenterOnTransparentBackground(bmp, 640, 480, newWidth, newHeight, out rect);
+                using var resizedAndCenteredImage = WpfImageUtility.ResizeBitmapAndCenterOnTransparentBackground(bmp, 640, 480, newWidth, newHeight, out rect);
                 
-                Bitmap bitmap = new Bitmap(640, 480, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                using Bitmap bitmap = new Bitmap(640, 480, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 using (Graphics gr = Graphics.FromImage(bitmap))
                 {
                     // SourceOver blends the badge's transparent parts over the frame instead of

@@ -272,8 +272,8 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
     /// <summary>
     ///     Return the bounding rect of the element in relation to the main window.
     /// </summary>
-    public Rect TransformedBounds => ((Visual)Application.Current.MainWindow)
-        .TransformToVisual(Control)
+    public Rect TransformedBounds => Control
+        .TransformToVisual(Application.Current.MainWindow)
         .TransformBounds(new Rect(0.0, 0.0, Control.ActualWidth, Control.ActualHeight));
 
     /// <summary>

@@ -60,13 +60,15 @@ namespace dslrBooth.Core.Template
                                     ShowWarningMessageAction?.Invoke(GlobalText.Instance.Error_Message_The_selected_image_is_too_large);
                                     return;
                                 }
-                                // The path is assigned before the check below, so an unreadable
-                                // file still leaves ImagePath changed.
+                                // The path is assigned before the check below; an unreadable
+                                // file puts the previous path back.
+                                var previousImagePath = ie.ImagePath;
                                 ie.ImagePath = path;
                                 // A null BitmapImage after setting the path is treated as an
                                 // unsupported or unreadable image.
                                 if (ie.BitmapImage == null)
                                 {
+                                    ie.ImagePath = previousImagePath;
                                     string message = GlobalText.Instance.AssetManagerLabel_Supported_file_types.Replace("{extensions}", "JPG/PNG");
                                     ShowWarningMessageAction?.Invoke(message);
                                     return;

@@ -250,7 +250,7 @@ namespace dslrBooth.Core.Template
                 // with the new orientation. Sizes derived from the paper swap by themselves in the
                 // getters.
                 if (_orientation != value &&
-                    ((_width > _height && value == 1) || (_height > _width && value == 0)))
+                    ((_height > _width && value == 1) || (_width > _height && value == 0)))
                 {
                     var height = _height;
                     _height = _width;

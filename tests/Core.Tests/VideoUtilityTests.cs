@@ -25,6 +25,10 @@ namespace Core.Tests
 
             var silent = VideoUtility.GetVideoInfo(clips.Silent);
             Assert.Equal((false, 320, 240, 0, ""), (silent.HasAudioStream, silent.FrameWidth, silent.FrameHeight, silent.AudioSampleRateInHz, silent.AudioCodec));
+
+            // Matroska lists no audio bit rate after the sample format.
+            var noBitRate = VideoUtility.GetVideoInfo(clips.Make("no-bit-rate.mkv", "-f lavfi -i testsrc=size=64x48:rate=5:duration=1 -f lavfi -i sine=duration=1 -c:a aac -shortest"));
+            Assert.Equal((64, "aac", 44100, "fltp (default)", ""), (noBitRate.FrameWidth, noBitRate.AudioCodec, noBitRate.AudioSampleRateInHz, noBitRate.AudioFrameFormat, noBitRate.AudioBitRateString));
         }
 
         [Fact]
@@ -117,10 +121,26 @@ namespace Core.Tests
                 encoded.Add(result);
             }
 
+            // A clip with audio matched to a main clip without audio gets the 44100 Hz fallback rate.
+            var silentMain = VideoUtility.GetVideoInfo(clips.Silent);
+            VideoUtility.EncodeVideoForConcatenate(clips.Intro, silentMain, VideoUtility.GetVideoInfo(clips.Intro), clips.Named("matched-to-silent.mp4"));
+            Assert.Equal((320, 44100), (VideoUtility.GetVideoInfo(clips.Named("matched-to-silent.mp4")).FrameWidth, VideoUtility.GetVideoInfo(clips.Named("matched-to-silent.mp4")).AudioSampleRateInHz));
+
             VideoUtility.ConcatenatePreAndPostVideosToVideo(encoded[0], clips.Main, encoded[1], clips.Named("joined.mp4"));
             Assert.Equal(8, Seconds(clips.Named("joined.mp4")), 0.5);
             VideoUtility.ConcatenateMultipleVideos(new List<string> { clips.Main, encoded[0], clips.Main }, clips.Named("list.mp4"));
             Assert.Equal(8, Seconds(clips.Named("list.mp4")), 0.5);
+        }
+
+        [Fact]
+        public void Frames_and_audio_are_extracted_to_paths_with_spaces()
+        {
+            var folder = Directory.CreateDirectory(clips.Named("frames with space")).FullName;
+            var audio = Path.Combine(folder, "audio track.m4a");
+            VideoUtility.ExtractAllFramesAndAudioFromVideoToFolder(clips.Main, folder, audio, VideoUtility.GetVideoInfo(clips.Main));
+            Assert.True(File.Exists(audio));
+            // The frame pattern joins folder and name with a backslash, so off Windows the frames sit beside the folder.
+            Assert.Single(Directory.GetFiles(clips.Folder, "*00075.jpg", SearchOption.AllDirectories));
         }
 
         [Fact]

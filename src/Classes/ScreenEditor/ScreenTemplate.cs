@@ -917,7 +917,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                     if (currentFileDirectory != null  && destinationDirectory != null && File.Exists(imageElement.ImagePath) && destinationDirectory.ToLower() == currentFileDirectory.ToLower())
                     {
                         // Do not delete the file if it is used by another image element on the template.
-                        bool doesAnotherImageUseThisFile = Elements.OfType<ImageElement>().Any(image => imageElement.ImagePath.ToLower() == image.ImagePath.ToLower());
+                        bool doesAnotherImageUseThisFile = Elements.OfType<ImageElement>().Any(image => imageElement.ImagePath.ToLower() == image.ImagePath?.ToLower());
                         if (doesAnotherImageUseThisFile)
                         {
                             return;
