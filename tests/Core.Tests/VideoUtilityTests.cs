@@ -124,7 +124,8 @@ namespace Core.Tests
             // A clip with audio matched to a main clip without audio gets the 44100 Hz fallback rate.
             var silentMain = VideoUtility.GetVideoInfo(clips.Silent);
             VideoUtility.EncodeVideoForConcatenate(clips.Intro, silentMain, VideoUtility.GetVideoInfo(clips.Intro), clips.Named("matched-to-silent.mp4"));
-            Assert.Equal((320, 44100), (VideoUtility.GetVideoInfo(clips.Named("matched-to-silent.mp4")).FrameWidth, VideoUtility.GetVideoInfo(clips.Named("matched-to-silent.mp4")).AudioSampleRateInHz));
+            var matchedToSilent = VideoUtility.GetVideoInfo(clips.Named("matched-to-silent.mp4"));
+            Assert.Equal((320, 44100), (matchedToSilent.FrameWidth, matchedToSilent.AudioSampleRateInHz));
 
             VideoUtility.ConcatenatePreAndPostVideosToVideo(encoded[0], clips.Main, encoded[1], clips.Named("joined.mp4"));
             Assert.Equal(8, Seconds(clips.Named("joined.mp4")), 0.5);
