@@ -372,9 +372,8 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
         get => GetInt("Height");
         set
         {
-            var height = value;
-            SaveUndoData(x => x.Height, height);
-            Params["Height"] = height.ToString(CultureInfo.InvariantCulture);
+            SaveUndoData(x => x.Height, value);
+            Params["Height"] = value.ToString(CultureInfo.InvariantCulture);
             NotifyPropertyChanged("Height");
             NotifyPropertyChanged("HeightDividedBy2");
             NotifyPropertyChanged("HeightEdit");
@@ -458,9 +457,8 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
         get => GetInt("Width");
         set
         {
-            var width = value;
-            SaveUndoData(x => x.Width, width);
-            Params["Width"] = width.ToString(CultureInfo.InvariantCulture);
+            SaveUndoData(x => x.Width, value);
+            Params["Width"] = value.ToString(CultureInfo.InvariantCulture);
             NotifyPropertyChanged("Width");
             NotifyPropertyChanged("WidthEdit");
             InvalidatePreviewIfIsIndesign();
@@ -961,7 +959,7 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
         var color = LBEventPreferences.ConvertARGBColorToRGB(ColorStrings.ConverToHex(ShadowColor));
 
         // Field mapping mirrors LoadFromLayer; numbers are written with the invariant culture.
-        var layerr = new LBLayer
+        return new LBLayer
         {
             LeftX = Left.ToString(CultureInfo.InvariantCulture),
             TopY = Top.ToString(CultureInfo.InvariantCulture),
@@ -979,8 +977,6 @@ public class BaseElement : BaseClass, IElement, ISupportsUndo
             ShadowSpread = ShadowRadius,
             Opacity = Opacity
         };
-
-        return layerr;
     }
 
     public static string ReplaceUnavailableFontIfNecessary(string fontName)

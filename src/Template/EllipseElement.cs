@@ -83,10 +83,10 @@ public class EllipseElement : RectangleElement
 
     public override LBLayer ConvertToLBLayer()
     {
-        LBLayer layerr = base.ConvertToLBLayer();
-        layerr.Type = NodeNameForEllipse;
+        LBLayer layer = base.ConvertToLBLayer();
+        layer.Type = NodeNameForEllipse;
 
-        return layerr;
+        return layer;
     }
 
     #endregion

@@ -176,20 +176,20 @@ namespace dslrBooth.Core.Template
             get => GetInt("PhotoNumber");
             set
             {
-                var v = value;
+                var photoNumber = value;
                 // Note: some templates have multiple sets of full frame photo subframes(i.e. up to 15 subframes !)
                 if (AllowPhotoNumbersHigherThan12 == false &&
-                    (v > 12))
+                    (photoNumber > 12))
                 {
                     // Wraps into 1..12, so 13 becomes 1, 24 becomes 12 and 25 becomes 1. Values of
                     // 12 or less, including 0 and negatives, pass unchanged.
-                    v = (v - 1) % 12 + 1;
+                    photoNumber = (photoNumber - 1) % 12 + 1;
                 }
 
                 // Set the Undo value.
-                SaveUndoData(x => x.PhotoNumber, v);
-                Params["Name"] = "Photo " + v;
-                Params["PhotoNumber"] = v.ToString(CultureInfo.InvariantCulture);
+                SaveUndoData(x => x.PhotoNumber, photoNumber);
+                Params["Name"] = "Photo " + photoNumber;
+                Params["PhotoNumber"] = photoNumber.ToString(CultureInfo.InvariantCulture);
 
                 NotifyPropertyChanged("PhotoNumber");
 
@@ -411,7 +411,7 @@ namespace dslrBooth.Core.Template
             {
                 // Set the Undo value.
                 SaveUndoData(x => x.StrokeColor, value);
-                Params["StrokeColor"] = dslrBooth.Core.Template.ColorStrings.ConverToHex(value);
+                Params["StrokeColor"] = ColorStrings.ConverToHex(value);
                 NotifyPropertyChanged("StrokeColor");
             }
         }
@@ -503,7 +503,7 @@ namespace dslrBooth.Core.Template
             }
             catch (System.Exception e)
             {
-                log.Error($"Error load bitmap ", (System.Exception)e);
+                log.Error("Error load bitmap ", e);
             }
         }
 
@@ -512,7 +512,7 @@ namespace dslrBooth.Core.Template
             // Without a parent, no undo entry is made, but the property still changes.
             if (Parent == null) return;
 
-            if (Parent.IsUndoServiceRequired == true)
+            if (Parent.IsUndoServiceRequired)
             {
                 var memberName = GetPropertyNameCore(propertyRefExpr.Body);
                 // Reflection reads the current value, so the property named in the expression must
@@ -531,16 +531,16 @@ namespace dslrBooth.Core.Template
 
         public override LBLayer ConvertToLBLayer()
         {
-            LBLayer ele = base.ConvertToLBLayer();
-            ele.Name = Name;
+            LBLayer layer = base.ConvertToLBLayer();
+            layer.Name = Name;
             // Only the bare file name is written, and only for local image files.
             string filename = System.IO.Path.GetFileName(ImagePath);
             if (LBEventPreferences.IsLocalImageFile(filename))
             {
-                ele.ImagePath = filename;
+                layer.ImagePath = filename;
             }
 
-            return ele;
+            return layer;
         }
 
         public override void LoadFromLayer(LBLayer layer)

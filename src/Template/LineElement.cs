@@ -79,10 +79,10 @@ namespace dslrBooth.Core.Template
 
         public override LBLayer ConvertToLBLayer()
         {
-            LBLayer ele = base.ConvertToLBLayer();
+            LBLayer layer = base.ConvertToLBLayer();
             // Overrides the type written by the base conversion with the line node name.
-            ele.Type = NodeNameForLine;
-            return ele;
+            layer.Type = NodeNameForLine;
+            return layer;
         }
     }
 }

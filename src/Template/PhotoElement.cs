@@ -62,7 +62,7 @@ namespace dslrBooth.Core.Template
                 if (KeepExternalAspectRatio)
                 {
                     // Aspect is Height/Width, so 300 high and 450 wide gives 0.666….
-                    Aspect = (double)Height / (double)Width;
+                    Aspect = (double)Height / Width;
                 }
                 // Stored as "True"/"False", which matches the string compare in the getter.
                 Params["KeepAspect"] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -91,7 +91,7 @@ namespace dslrBooth.Core.Template
             KeepExternalAspectRatio = KeepAspect;
             if (KeepExternalAspectRatio)
             {
-                Aspect = (double)Height / (double)Width;
+                Aspect = (double)Height / Width;
             }
         }
 
@@ -101,8 +101,8 @@ namespace dslrBooth.Core.Template
             KeepAspect = true;
             this.Name = dslrBooth.Localization.Classes.TemplateEditorText.Instance.TemplateEditorAddLabel_Photo;
             this.NodeName = BaseElement.NodeNameForPhoto;
-            // 0.666… equals 300/450, matching the size set below.
-            this.Aspect = 0.6666666666666666;
+            // Height over width of the size set below.
+            this.Aspect = 300.0 / 450;
             this.Width = 450;
             this.Height = 300;
             this.PhotoNumber = 1;

@@ -88,14 +88,14 @@ namespace dslrBooth.Core.Template
             get { return GetInt("Height"); }
             set
             {
-                int m_height = value;
+                int height = value;
                 // Without a parent, only the minimum applies.
                 if (this.Parent != null)
-                    m_height = (int)Math.Min(m_height, this.Parent.Height - this.Top);
-                m_height = (int)Math.Max(m_height, MinSize);
+                    height = Math.Min(height, this.Parent.Height - this.Top);
+                height = Math.Max(height, MinSize);
                 // Undo records the clamped value, not the requested one.
-                SaveUndoData(x => x.Height, m_height);
-                Params["Height"] = m_height.ToString(CultureInfo.InvariantCulture);
+                SaveUndoData(x => x.Height, height);
+                Params["Height"] = height.ToString(CultureInfo.InvariantCulture);
                 NotifyPropertyChanged("Height");
                 NotifyPropertyChanged("HeightEdit");
                 InvalidatePreviewIfIsIndesign();
@@ -110,12 +110,12 @@ namespace dslrBooth.Core.Template
             get { return GetInt("Width"); }
             set
             {
-                int m_width = value;
+                int width = value;
                 if (this.Parent != null)
-                    m_width = (int)Math.Min(m_width, this.Parent.Width - this.Left);
-                m_width = (int)Math.Max(m_width, MinSize);
-                SaveUndoData(x => x.Width, m_width);
-                Params["Width"] = m_width.ToString(CultureInfo.InvariantCulture);
+                    width = Math.Min(width, this.Parent.Width - this.Left);
+                width = Math.Max(width, MinSize);
+                SaveUndoData(x => x.Width, width);
+                Params["Width"] = width.ToString(CultureInfo.InvariantCulture);
                 NotifyPropertyChanged("Width");
                 NotifyPropertyChanged("WidthEdit");
                 InvalidatePreviewIfIsIndesign();

@@ -250,10 +250,8 @@ namespace dslrBooth.Core.Template
         {
             var lbLayer = base.ConvertToLBLayer();
             // Colours are normalised to hex before being reduced to RGB for the layer.
-            var fillColor = LBEventPreferences.ConvertARGBColorToRGB(ColorStrings.ConverToHex(this.BackgroundColor));
-            lbLayer.FillColor = fillColor;
-            var strokeColor = LBEventPreferences.ConvertARGBColorToRGB(ColorStrings.ConverToHex(this.Color));
-            lbLayer.StrokeColor = strokeColor;
+            lbLayer.FillColor = LBEventPreferences.ConvertARGBColorToRGB(ColorStrings.ConverToHex(this.BackgroundColor));
+            lbLayer.StrokeColor = LBEventPreferences.ConvertARGBColorToRGB(ColorStrings.ConverToHex(this.Color));
             lbLayer.StrokeWidth = this.Thickness;
             return lbLayer;
         }

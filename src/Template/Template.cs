@@ -72,13 +72,13 @@ namespace dslrBooth.Core.Template
                     {
                         // Orientation 0 compares Height with the paper's height; any other value
                         // compares Height with the paper's width.
-                        var currentPaperSize = (Orientation == 0 ? paperSize.Height : paperSize.Width);
+                        var orientedPaperHeight = Orientation == 0 ? paperSize.Height : paperSize.Width;
                         // Integer division. With Resolution 300, a Height of 1800 gives 6, which
                         // matches a paper height of 6.
-                        if (Height / Resolution == currentPaperSize)
+                        if (Height / Resolution == orientedPaperHeight)
                         {
-                            var currentPaperSize2 = (Orientation == 0 ? paperSize.Width : paperSize.Height);
-                            if (Width / Resolution == currentPaperSize2)
+                            var orientedPaperWidth = Orientation == 0 ? paperSize.Width : paperSize.Height;
+                            if (Width / Resolution == orientedPaperWidth)
                             {
                                 _paperSize = paperSize;
                             }
@@ -371,7 +371,7 @@ namespace dslrBooth.Core.Template
         public void Save(string templateFolder, bool wasTemplateImported = false)
         {
             // FileName is switched to the template.xml inside templateFolder before saving.
-            var tempTemplateFolder = GetTemplateFullPathForTemplateFolder(templateFolder);
+            var templateXmlPath = GetTemplateFullPathForTemplateFolder(templateFolder);
             LastSavedDate = DateTime.Now;
 
             if (!Directory.Exists(templateFolder))
@@ -382,12 +382,12 @@ namespace dslrBooth.Core.Template
             // Every existing file except preview.png and template.xml is a deletion candidate.
             // Files still used by image elements are taken off the list below, and the rest are
             // deleted after the XML is written.
-            var originalFiles = Directory.GetFiles(templateFolder).Where(f => !f.ToLower().EndsWith("preview.png", StringComparison.Ordinal) &&
-                !f.ToLower().EndsWith("template.xml", StringComparison.Ordinal)).ToList();
-            FileName = tempTemplateFolder;
+            var originalFiles = Directory.GetFiles(templateFolder).Where(f => !f.ToLower().EndsWith(PreviewPngFileName, StringComparison.Ordinal) &&
+                !f.ToLower().EndsWith(TemplateXmlFileName, StringComparison.Ordinal)).ToList();
+            FileName = templateXmlPath;
             foreach (var element in Elements)
             {
-                if (element.NodeName == "Image")
+                if (element.NodeName == BaseElement.NodeNameForImage)
                 {
                     var imageElement = element as ImageElement;
                     if (imageElement != null)
@@ -415,7 +415,7 @@ namespace dslrBooth.Core.Template
                         originalFiles.Remove(path);
                     }
                 }
-                else if (element.NodeName == "Text")
+                else if (element.NodeName == BaseElement.NodeNameForText)
                 {
                     var textElement = element as TextElement;
                     // Text elements are always saved with an empty ImagePath.
@@ -424,47 +424,47 @@ namespace dslrBooth.Core.Template
             }
 
             var xmlDocument = new XmlDocument();
-            var xmlNode = xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null);
-            xmlDocument.AppendChild(xmlNode);
+            var declaration = xmlDocument.CreateXmlDeclaration("1.0", "UTF-8", null);
+            xmlDocument.AppendChild(declaration);
 
-            var xmlElement = xmlDocument.CreateElement("Template");
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Name", Name.Trim()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Width", Width.ToString()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Height", Height.ToString()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Dimensions", Dimensions.ToString()));
+            var templateNode = xmlDocument.CreateElement("Template");
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Name", Name.Trim()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Width", Width.ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Height", Height.ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Dimensions", Dimensions.ToString()));
             // Resolution is saved multiplied by 300. Resolution 1 is written as 300.
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Resolution", (Resolution * DefaultResolution).ToString()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "BackgroundColor", BackgroundColor));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "print_2_per_page", Print2PerPage.ToString()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "PrintToSecondaryPrinter", PrintToSecondaryPrinter.ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Resolution", (Resolution * DefaultResolution).ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "BackgroundColor", BackgroundColor));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "print_2_per_page", Print2PerPage.ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "PrintToSecondaryPrinter", PrintToSecondaryPrinter.ToString()));
             // Uses the invariant culture so the date text does not depend on the machine locale.
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "LastSavedDate", LastSavedDate.ToString(System.Globalization.CultureInfo.InvariantCulture)));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "Id", Id));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "IsLegacy", IsLegacy.ToString()));
-            xmlElement.Attributes.Append(CreateAttribute(xmlDocument, "OriginalDevice", OriginalDevice));
-            xmlDocument.AppendChild(xmlElement);
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "LastSavedDate", LastSavedDate.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "Id", Id));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "IsLegacy", IsLegacy.ToString()));
+            templateNode.Attributes.Append(CreateAttribute(xmlDocument, "OriginalDevice", OriginalDevice));
+            xmlDocument.AppendChild(templateNode);
 
-            var xmlElement2 = xmlDocument.CreateElement("Elements");
-            xmlElement.AppendChild(xmlElement2);
+            var elementsNode = xmlDocument.CreateElement("Elements");
+            templateNode.AppendChild(elementsNode);
 
-            foreach (var element2 in Elements)
+            foreach (var element in Elements)
             {
                 // Each element is serialized while its ImagePath is a bare file name. The
                 // ImagePath is then set back to the full path in the folder so the in-memory
                 // element keeps working after the save.
-                xmlElement2.AppendChild(element2.Save(xmlDocument));
-                if (element2.NodeName == "Image")
+                elementsNode.AppendChild(element.Save(xmlDocument));
+                if (element.NodeName == BaseElement.NodeNameForImage)
                 {
-                    var imageElement2 = element2 as ImageElement;
-                    if (imageElement2 != null)
+                    var imageElement = element as ImageElement;
+                    if (imageElement != null)
                     {
-                        var path2 = Path.Combine(templateFolder, Path.GetFileName(imageElement2.ImagePath));
-                        imageElement2.Params["ImagePath"] = path2;
+                        var path = Path.Combine(templateFolder, Path.GetFileName(imageElement.ImagePath));
+                        imageElement.Params["ImagePath"] = path;
                     }
                 }
             }
 
-            xmlDocument.Save(tempTemplateFolder);
+            xmlDocument.Save(templateXmlPath);
 
             if (originalFiles.Count > 0) {
                 // Stale files are deleted only after the XML is written. The arguments 150 and 5
@@ -642,15 +642,13 @@ namespace dslrBooth.Core.Template
 
         public void GenerateAndSetV7NanoId()
         {
-            var newId = GetNewV7NanoId();
-            Id = newId;
+            Id = GetNewV7NanoId();
         }
 
         const string NanoIdAlphabet = "_-0123456789" + "abcdefghijklmnopqrstuvwxyz" + "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
         public void GenerateAndSetId(string fileNameWithExtension = "", string existingUniqueNanoId = "")
         {
-            var newId = GetNewId(existingUniqueNanoId);
-            Id = newId;
+            Id = GetNewId(existingUniqueNanoId);
         }
 
         /// <summary>
@@ -662,14 +660,14 @@ namespace dslrBooth.Core.Template
         public static string GetNewId(string existingUniqueNanoId) {
             // A new 10-character id is drawn from the alphabet above unless one is given, so a
             // template keeps its nanoid across saves.
-            var guid = string.IsNullOrEmpty(existingUniqueNanoId)
+            var nanoId = string.IsNullOrEmpty(existingUniqueNanoId)
                 ? NanoidDotNet.Nanoid.Generate(NanoIdAlphabet, 10)
                 : existingUniqueNanoId;
             var timeStampId = Helpers.Classes.EventAsset.GetNewTimeStampId(false);
             // The id holds the timestamp twice: once with "-" and "_" removed, then as produced.
             var timeStampIdWithoutSeparators = timeStampId.Replace("-", string.Empty).Replace("_", string.Empty);
             const string ext = ".zip";
-            return $"{PhotoLayoutAssetPrefix}{PhotoLayoutVisualSeparator}{guid}{PhotoLayoutVisualSeparator}{timeStampIdWithoutSeparators}{PhotoLayoutVisualSeparator}{timeStampId}{ext}";
+            return $"{PhotoLayoutAssetPrefix}{PhotoLayoutVisualSeparator}{nanoId}{PhotoLayoutVisualSeparator}{timeStampIdWithoutSeparators}{PhotoLayoutVisualSeparator}{timeStampId}{ext}";
         }
 
         public static string GetNewV7NanoId() {

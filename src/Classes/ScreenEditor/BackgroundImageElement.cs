@@ -35,7 +35,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         {
             var layer = base.ConvertToLBLayer();
             layer.Name = "background";
-            layer.Type = "Image";
+            layer.Type = NodeNameForImage;
             return layer;
         }
     }
