@@ -101,20 +101,19 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             {
                 int oldOrientation = _orientation;
                 bool hasOrientationChanged = _orientation != value;
-                // This flag is true when the template is NOT loading. The swap and the undo
-                // recording happen only outside loading.
-                bool isLoading = !IsLoading;
+                // The swap and the undo recording happen only outside loading.
+                bool isNotLoading = !IsLoading;
                 bool hasElements = Elements != null && Elements.Count > 0;
-                bool didTemplateInitialize = isLoading && hasOrientationChanged;
-                bool shouldBeginChangeSet = false;
+                bool shouldApplyOrientationChange = isNotLoading && hasOrientationChanged;
+                bool hasBegunChangeSet = false;
 
-                if (didTemplateInitialize && IsUndoServiceRequired)
+                if (shouldApplyOrientationChange && IsUndoServiceRequired)
                 {
                     GetUndoService().BeginChangeSetBatch("ChangeOrientation", true);
-                    shouldBeginChangeSet = true;
+                    hasBegunChangeSet = true;
                 }
 
-                if (didTemplateInitialize)
+                if (shouldApplyOrientationChange)
                 {
                     // The orientation change is recorded before the field changes, so undo
                     // restores the old value.
@@ -123,7 +122,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
                 _orientation = value;
 
-                if (didTemplateInitialize)
+                if (shouldApplyOrientationChange)
                 {
                     // Example: 1920x1080 set to portrait becomes 1080x1920. A 1080x1920 canvas
                     // that is already portrait is left as is. Width and Height are assigned
@@ -144,13 +143,13 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
                 // Clamping runs after the swap so it uses the new canvas size. Its moves join the
                 // same undo batch.
-                if (didTemplateInitialize && hasElements)
+                if (shouldApplyOrientationChange && hasElements)
                 {
                     BringOutOfBoundsElementsInsideCanvas();
                 }
                 // The batch is closed only if this call opened it. The begin and end calls must
                 // stay paired.
-                if (shouldBeginChangeSet)
+                if (hasBegunChangeSet)
                 {
                     GetUndoService().EndChangeSetBatch();
                 }
@@ -250,20 +249,20 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             }
 
             // Get a list of all files in the folder
-            List<string> browseDirList = Directory.GetFiles(templateFolder).Where(f => !f.ToLower().EndsWith("preview.png", System.StringComparison.Ordinal) && !f.ToLower().EndsWith(TemplateXmlFileName, System.StringComparison.Ordinal)).ToList();
+            List<string> originalFiles = Directory.GetFiles(templateFolder).Where(f => !f.ToLower().EndsWith(PreviewPngFileName, System.StringComparison.Ordinal) && !f.ToLower().EndsWith(TemplateXmlFileName, System.StringComparison.Ordinal)).ToList();
 
             bool isMail = Type == ScreenTemplateType.Mail;
 
             // Copy all images to working folder stream
-            foreach (var b in Elements)
+            foreach (var element in Elements)
             {
-                ImageElement imageElement = b as ImageElement;
+                ImageElement imageElement = element as ImageElement;
 
                 if (imageElement != null)
                 {
-                    if (imageElement != null && (!string.IsNullOrEmpty(imageElement.ImagePath) && !imageElement.ImagePath.Equals(templateFolder)))
+                    if (!string.IsNullOrEmpty(imageElement.ImagePath) && !imageElement.ImagePath.Equals(templateFolder))
                     {
-                        string destinationAssetId;
+                        string destinationPath;
                         // Mail screens give each copied image a new timestamp-based asset id, so
                         // the saved file name changes on every save. That happens only when the
                         // element does not already carry a generated id. Other screen types keep
@@ -285,11 +284,11 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                                 imageAssetId = imageElement.ImagePath;
                             }
 
-                            destinationAssetId = Path.Combine(templateFolder, Path.GetFileName(imageAssetId));
+                            destinationPath = Path.Combine(templateFolder, Path.GetFileName(imageAssetId));
                         }
                         else
                         {
-                            destinationAssetId = Path.Combine(templateFolder, Path.GetFileName(imageElement.ImagePath));
+                            destinationPath = Path.Combine(templateFolder, Path.GetFileName(imageElement.ImagePath));
 
                         }
 
@@ -301,29 +300,29 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                             // Only the stored name is rewritten and nothing is copied.
                             if (wasTemplateImported)
                             {
-                                imageElement.Params["ImagePath"] = Path.GetFileName(destinationAssetId);
+                                imageElement.Params["ImagePath"] = Path.GetFileName(destinationPath);
                             }
                             else
                             {
                                 // Mimic saving image behaviors like the Asset Manager, where we want to use a timestamp id so the file name changes.
-                                if (destinationAssetId.ToLower() != imageElement.ImagePath.ToLower())
+                                if (destinationPath.ToLower() != imageElement.ImagePath.ToLower())
                                 {
-                                    File.Copy(imageElement.ImagePath, destinationAssetId, true);
+                                    File.Copy(imageElement.ImagePath, destinationPath, true);
                                 }
 
-                                imageElement.Params["ImagePath"] = Path.GetFileName(destinationAssetId);
+                                imageElement.Params["ImagePath"] = Path.GetFileName(destinationPath);
 
                             }
                         }
 
                         // This runs even when the source file is missing. A file with the
                         // destination name is therefore kept rather than treated as stale.
-                        browseDirList.Remove(destinationAssetId);
+                        originalFiles.Remove(destinationPath);
                     }
                 }
                 else
                 {
-                    var textElement = b as TextElement;
+                    var textElement = element as TextElement;
 
                     if (textElement != null)
                     {
@@ -372,7 +371,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                 // elem.Save has already written the short file name into the XML. Only the
                 // in-memory path is switched back to a full path inside templateFolder, so the
                 // editor can keep loading the image.
-                if (elem.NodeName == "Image" || elem.NodeName == "BackgroundImage")
+                if (elem.NodeName == BaseElement.NodeNameForImage || elem.NodeName == BaseElement.NodeNameForBackgroundImage)
                 {
                     var imgElem = elem as ImageElement;
                     if (imgElem != null)
@@ -386,11 +385,11 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             doc.Save(fileFullPath);
          
             // Remove any old/stale files
-            if (browseDirList.Count > 0)
+            if (originalFiles.Count > 0)
             {
                 // Stale files are removed only after the XML is saved, so a failed save does not
                 // leave the template pointing at deleted images.
-                DirectoryUtility.DeleteFiles(browseDirList, 150, 5 );
+                DirectoryUtility.DeleteFiles(originalFiles, 150, 5 );
 
             }
         }
@@ -407,9 +406,8 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                 return string.Empty;
             }
 
-            XmlDocument doc = new System.Xml.XmlDocument();
-            XmlNode rootNode = scanToPayQrCodeElement.Save(doc);
-            return rootNode.OuterXml;
+            var doc = new XmlDocument();
+            return scanToPayQrCodeElement.Save(doc).OuterXml;
         }
 
         public static XmlAttribute CreateAttribute(XmlDocument doc, string name, string val)
@@ -643,16 +641,14 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
         public void GenerateAndSetId(string fileNameWithExtension, string existingUniqueNanoId ="" )
         {
-            string uniqueId = GetNewId(Type, fileNameWithExtension);
-            Id = uniqueId;
+            Id = GetNewId(Type, fileNameWithExtension);
 
 
         }
 
         public void GenerateAndSetV7NanoId()
         {
-            string uniqueId = GetNewV7NanoId();
-            Id = uniqueId;
+            Id = GetNewV7NanoId();
         }
 
         public static string GetNewV7NanoId()
@@ -1162,11 +1158,10 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             // them. A malformed stored string throws from LoadXml.
             if (useLastSavedPositionAndStyle && !string.IsNullOrEmpty(Settings.Instance.Payments.ScanToPayQRCodeElementOuterXml))
             {
-                XmlDocument doc = new System.Xml.XmlDocument();
+                var doc = new XmlDocument();
                 doc.LoadXml(Settings.Instance.Payments.ScanToPayQRCodeElementOuterXml);
-                XmlElement selectedNode = doc.DocumentElement;
 
-                scanToPayQrCodeButtonElement.Load(selectedNode);
+                scanToPayQrCodeButtonElement.Load(doc.DocumentElement);
             }
             if (updatePreview)
             {
@@ -1219,11 +1214,10 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
             if (useLastSavedPositionAndStyle && !string.IsNullOrEmpty(Settings.Instance.Payments.ScanToPayQRCodeElementOuterXml))
             {
-                XmlDocument doc = new System.Xml.XmlDocument();
+                var doc = new XmlDocument();
                 doc.LoadXml(Settings.Instance.Payments.ScanToPayQRCodeElementOuterXml);
-                XmlElement selectedNode = doc.DocumentElement;
 
-                scanToPayQrCodeButtonElement.Load(selectedNode);
+                scanToPayQrCodeButtonElement.Load(doc.DocumentElement);
             }
 
             if (updatePreview)
@@ -1250,20 +1244,20 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         /// </summary>
         private void ArrangeSharingButtonsAtRight(bool updatePreview, Action<IElement> addElementAndDontSelectItAction)
         {
-            int left = Orientation == OrientationLandscape ? Width - 14 - 400 : Width - 40 - 400;
-            var emailButton = ResetSharingEmailButton(400, 117, updatePreview, addElementAndDontSelectItAction);
+            int left = Orientation == OrientationLandscape ? Width - 14 - SharingButtonElement.SharingButtonsWithTextWidth : Width - 40 - SharingButtonElement.SharingButtonsWithTextWidth;
+            var emailButton = ResetSharingEmailButton(SharingButtonElement.SharingButtonsWithTextWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             emailButton.Left = left;
 
-            var smsButton = ResetSharingSMSButton(400, 117, updatePreview, addElementAndDontSelectItAction);
+            var smsButton = ResetSharingSMSButton(SharingButtonElement.SharingButtonsWithTextWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             smsButton.Left = left;
 
-            var qrButton = ResetSharingScanQRButton(400, 117, updatePreview, addElementAndDontSelectItAction);
+            var qrButton = ResetSharingScanQRButton(SharingButtonElement.SharingButtonsWithTextWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             qrButton.Left = left;
 
-            var printButton = ResetSharingPrintButton(400, 117, updatePreview, addElementAndDontSelectItAction);
+            var printButton = ResetSharingPrintButton(SharingButtonElement.SharingButtonsWithTextWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             printButton.Left = left;
 
-            var whatsAppButton = ResetSharingWhatsAppButton(400, 117, updatePreview, addElementAndDontSelectItAction);
+            var whatsAppButton = ResetSharingWhatsAppButton(SharingButtonElement.SharingButtonsWithTextWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             whatsAppButton.Left = left;
 
             // Only visible buttons count toward the stack height. Hidden buttons take no slot.
@@ -1298,22 +1292,22 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         private void ArrangeSharingButtonsHorizontally(int sharingButtonsTop, bool updatePreview, Action<IElement> addElementAndDontSelectItAction)
         {
 
-            var buttonWidth = Settings.Instance.SharingShowLabels ? 400 : 117;
+            var buttonWidth = Settings.Instance.SharingShowLabels ? SharingButtonElement.SharingButtonsWithTextWidth : SharingButtonElement.SharingButtonsWithoutTextWidth;
 
-            var emailButton = ResetSharingEmailButton(buttonWidth, 117, updatePreview, addElementAndDontSelectItAction);
+            var emailButton = ResetSharingEmailButton(buttonWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             emailButton.Top = sharingButtonsTop;
 
 
-            var smsButton = ResetSharingSMSButton(buttonWidth, 117, updatePreview, addElementAndDontSelectItAction);
+            var smsButton = ResetSharingSMSButton(buttonWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             smsButton.Top = sharingButtonsTop;
 
-            var qrButton = ResetSharingScanQRButton(buttonWidth, 117, updatePreview, addElementAndDontSelectItAction);
+            var qrButton = ResetSharingScanQRButton(buttonWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             qrButton.Top = sharingButtonsTop;
 
-            var printButton = ResetSharingPrintButton(buttonWidth, 117, updatePreview, addElementAndDontSelectItAction);
+            var printButton = ResetSharingPrintButton(buttonWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             printButton.Top = sharingButtonsTop;
 
-            var whatsAppButton = ResetSharingWhatsAppButton(buttonWidth, 117, updatePreview, addElementAndDontSelectItAction);
+            var whatsAppButton = ResetSharingWhatsAppButton(buttonWidth, SharingButtonElement.SharingButtonsHeight, updatePreview, addElementAndDontSelectItAction);
             whatsAppButton.Top = sharingButtonsTop;
 
             // Example: Width 1920 with 3 visible labelled buttons gives 3 * 445 = 1335, and left =
@@ -1365,7 +1359,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         private void ArrangeSharingButtonsAtBottom(bool updatePreview, Action<IElement> addElementAndDontSelectItAction)
         {
             // The bottom row sits 14 above the lower edge: Height - 117 (button height) - 14.
-            ArrangeSharingButtonsHorizontally(this.Height - 117 - 14, updatePreview, addElementAndDontSelectItAction);
+            ArrangeSharingButtonsHorizontally(Height - SharingButtonElement.SharingButtonsHeight - 14, updatePreview, addElementAndDontSelectItAction);
         }
 
         /// <summary>
@@ -1597,18 +1591,18 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                             // A background that must fill the start screen is allowed to stretch,
                             // so its aspect ratio is not kept.
                             lbtLayer.KeepAspect = !doesBackgroundHaveToFillStartScreen;
-                            nodeName = "BackgroundImage";
+                            nodeName = BaseElement.NodeNameForBackgroundImage;
 
                         }
                         else
                         {
-                            nodeName = "Image";
+                            nodeName = BaseElement.NodeNameForImage;
                         }
                        
                         break;
 
                     case "Text":
-                        nodeName = "Text";
+                        nodeName = BaseElement.NodeNameForText;
                        
                         break;
                     default:
@@ -1633,8 +1627,8 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
                     switch (element.NodeName)
                     {
-                        case "Image":
-                        case "BackgroundImage":
+                        case BaseElement.NodeNameForImage:
+                        case BaseElement.NodeNameForBackgroundImage:
                             var imageTemplateElement = (element as ImageElement);
                             var eventAssetId = Helpers.Classes.EventPreferences.LBEventPreferences.GetEventAssetIdFromUri(lbtLayer.ImagePath);
                             imageTemplateElement.ImagePath = eventAssetId;
@@ -1651,15 +1645,15 @@ namespace dslrBooth.Core.Classes.ScreenEditor
 
                             // StartExperienceButtons
 
-                        case "StartBoomerangSessionButton":
-                        case "StartGIFSessionButton":
-                        case "StartVideoSessionButton":
-                        case "StartPrintSessionButton":
+                        case BaseElement.NodeNameForStartBoomerangSessionButton:
+                        case BaseElement.NodeNameForStartGIFSessionButton:
+                        case BaseElement.NodeNameForStartVideoSessionButton:
+                        case BaseElement.NodeNameForStartPrintSessionButton:
                             (element as StartSessionButtonElement).IsImageAssetIdGenerated = !string.IsNullOrEmpty((element as StartSessionButtonElement).ImagePath);
 
                             break;
 
-                        case "Text":
+                        case BaseElement.NodeNameForText:
                             var textTemplateElement = (element as TextElement);
                             var textEventAssetId = Helpers.Classes.EventPreferences.LBEventPreferences.GetEventAssetIdFromUri(lbtLayer.ImagePath);
                             textTemplateElement.ImagePath = textEventAssetId;
@@ -1669,7 +1663,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                             break;
                     }
 
-                    if (element.NodeName == "Image" || element.NodeName == "BackgroundImage")
+                    if (element.NodeName == BaseElement.NodeNameForImage || element.NodeName == BaseElement.NodeNameForBackgroundImage)
                     {
                          var imageTemplateElement = (element as ImageElement);
                          var eventAssetId = Helpers.Classes.EventPreferences.LBEventPreferences.GetEventAssetIdFromUri(lbtLayer.ImagePath);
@@ -1680,7 +1674,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
                              imageTemplateElement.IsImageAssetIdGenerated = !imageTemplateElement.DoesAssetIdNeedToBeGenerated(lbtLayer.ImagePath);
                          }
                     }
-                    else if (element.NodeName == "Text")
+                    else if (element.NodeName == BaseElement.NodeNameForText)
                     {
                         var textTemplateElement = (element as TextElement);
                         var textEventAssetId = Helpers.Classes.EventPreferences.LBEventPreferences.GetEventAssetIdFromUri(lbtLayer.ImagePath);

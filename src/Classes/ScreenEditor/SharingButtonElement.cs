@@ -19,7 +19,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
         private const string SharingFontSizeKey = "SharingFontSize";
         private const string SharingFontStyleKey = "SharingFontStyle";
         public const int SharingButtonsHeight = 117;
-        public const int sharingButtonsWithoutTextWidth = 117;
+        public const int SharingButtonsWithoutTextWidth = 117;
         public const int SharingButtonsWithTextWidth = 400;
 
         #endregion
@@ -152,7 +152,7 @@ namespace dslrBooth.Core.Classes.ScreenEditor
             }
             else
             {
-                Width = sharingButtonsWithoutTextWidth;
+                Width = SharingButtonsWithoutTextWidth;
             }
 
             KeepAspect = true;
