@@ -437,7 +437,7 @@ namespace dslrBooth.Core.Classes {
                 // Output width equals the keyed photo width and the height follows the background
                 // aspect; e.g. photo 1800 wide and background 3000x2000 gives 1800x1200, scale
                 // 0.6.
-                int finalHeight = (int)(transparentPhotoBitmap.PixelWidth * ((double)background.PixelHeight / (double)background.PixelWidth));
+                int finalHeight = (int)(transparentPhotoBitmap.PixelWidth * ((double)background.PixelHeight / background.PixelWidth));
                 double scalex = (double)finalWidth / background.PixelWidth;
                 double scaley = (double)finalHeight / background.PixelHeight;
                 double ratio = (double)transparentPhotoBitmap.PixelHeight / transparentPhotoBitmap.PixelWidth;

@@ -54,7 +54,6 @@ namespace dslrBooth.Core.Classes
         public static async Task<LoginToFotoShareResult> SignUpToFotoshare(string email, string password)
         {
             var deviceId = DeviceId.Value();
-            var deviceName = Environment.MachineName;
             var content = new FormUrlEncodedContent(new Dictionary<string, string>
             {
                 { "email", email},
@@ -256,8 +255,7 @@ namespace dslrBooth.Core.Classes
                         loginToFotoShareResult.IsSuccess = true;
                         loginToFotoShareResult.UserId = result.user_id;
                         loginToFotoShareResult.FotoShareToken = result.fotoshare_token;
-                        var firebaseCustomToken = new JsonWebToken((string)result.firebase_token);
-                        loginToFotoShareResult.FirebaseCustomToken = firebaseCustomToken;
+                        loginToFotoShareResult.FirebaseCustomToken = new JsonWebToken((string)result.firebase_token);
 
                         AppSettings.Instance.LastLoginToFotoShareResult = loginToFotoShareResult;
 
@@ -810,10 +808,10 @@ namespace dslrBooth.Core.Classes
             {
                 // The header name is compared in lowercase so any casing matches. An empty string
                 // means no cf-ray value was found.
-                var entries = headers.FirstOrDefault(h => h.Key.ToLower() == "cf-ray");
-                if (entries.Key != null && entries.Value != null && entries.Value.Count() > 0)
+                var cfRayHeader = headers.FirstOrDefault(h => h.Key.ToLower() == "cf-ray");
+                if (cfRayHeader.Key != null && cfRayHeader.Value != null && cfRayHeader.Value.Count() > 0)
                 {
-                    return entries.Value.FirstOrDefault() ?? string.Empty;
+                    return cfRayHeader.Value.FirstOrDefault() ?? string.Empty;
                 }
             }
             catch (Exception)

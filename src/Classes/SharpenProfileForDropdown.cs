@@ -34,7 +34,7 @@ namespace dslrBooth.Core.Classes
         /// </summary>
         public static List<SharpenProfileForDropdown> GetSharpenProfilesForDropdown()
         {
-            var result = new List<SharpenProfileForDropdown>(4)
+            return new List<SharpenProfileForDropdown>
             {
                 new SharpenProfileForDropdown()
                 {
@@ -61,8 +61,6 @@ namespace dslrBooth.Core.Classes
                     LocalizedName = GlobalText.Instance.SharpenProfileName_High
                 }
             };
-
-            return result;
         }
 
         /// <summary>

@@ -273,8 +273,7 @@ namespace dslrBooth.Core.Classes
             //While video and audio filenames can usually be safely unquoted inside the filenames and filtergraph option strings, to be able to use certain special characters you need to use this mechanism. In particular this applies to the ' and : special characters. Additionally the ' special character needs to be replaced with the special sequence '\''.
 
             var quotedFilename = fileName.Replace("'", @"'\''");
-            var line = "file '" + quotedFilename + "'";
-            return line;
+            return "file '" + quotedFilename + "'";
         }
 
         /// <summary>
@@ -474,13 +473,12 @@ namespace dslrBooth.Core.Classes
             {
                 // When no duration line is found the duration stays zero, and the validation
                 // methods reject a zero duration as an invalid file.
-                duration = default(TimeSpan);
+                duration = TimeSpan.Zero;
             }
             
             var videoStreams = stdErrLines.Where(l => l.StartsWith("    Stream #") && l.Contains(": Video:"));
             var audioStream = stdErrLines.Where(l => l.StartsWith("    Stream #") && l.Contains(": Audio:")).FirstOrDefault();
 
-            var audioString = string.Empty;
             var audioBitRateString = string.Empty;
             var audioFrameFormat = string.Empty;
             var audioChannelsString = string.Empty;
@@ -766,9 +764,7 @@ namespace dslrBooth.Core.Classes
                 videoFileWithoutHiresEditedSuffix = videoFileWithoutHiresEditedSuffix.Substring(0, index);
             }
 
-            // The folder name here is the literal "web", the same value as EncodedVideosSubFolder,
-            // so the two must be kept in step.
-            return Path.Combine(AppDirectories.Videos, "web", videoFileWithoutHiresEditedSuffix + ".mp4");
+            return Path.Combine(AppDirectories.Videos, EncodedVideosSubFolder, videoFileWithoutHiresEditedSuffix + ".mp4");
         }
 
         /// <summary>
@@ -782,13 +778,11 @@ namespace dslrBooth.Core.Classes
         /// <param name="videoFile"></param>
         public static string GetHiresNotEditedFileName(string videoFile)
         {
-            string videoFileWithoutHiresEditedSuffix = Path.GetFileNameWithoutExtension(videoFile);
             return Path.Combine(AppDirectories.Videos, Path.GetFileNameWithoutExtension(videoFile) + Path.GetExtension(videoFile));
         }
 
         public static string GetHiresEditedFilename(string videoFile)
         {
-            string videoFileWithoutHiresEditedSuffix = Path.GetFileNameWithoutExtension(videoFile);
             // The suffix goes before the extension, so "clip.mp4" becomes "clip_hires_edited.mp4".
             // Only the file name is kept; the source folder is replaced with the videos folder.
             return Path.Combine(AppDirectories.Videos, Path.GetFileNameWithoutExtension(videoFile) + HiresEditedSuffix + Path.GetExtension(videoFile));
