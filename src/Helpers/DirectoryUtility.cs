@@ -37,13 +37,11 @@ namespace Helpers
                         File.Delete(file);
                     return true;
                 }
-                catch (Exception e) when ((e is IOException || e is UnauthorizedAccessException) && attempt < retryCount)
-                {
-                    Thread.Sleep(retryDelayMilliseconds);
-                }
                 catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
                 {
-                    return false;
+                    if (attempt >= retryCount)
+                        return false;
+                    Thread.Sleep(retryDelayMilliseconds);
                 }
             }
         }

@@ -13,10 +13,6 @@ namespace Helpers.Classes
     {
         private readonly SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
 
-        public AsyncObservableCollection()
-        {
-        }
-
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             if (_synchronizationContext == null || SynchronizationContext.Current == _synchronizationContext)
